@@ -1,0 +1,6 @@
+// Replacement for UnitySteer's SteerForTether: the butterfly only looks the component up.
+using UnityEngine;
+
+public class SteerForTether : MonoBehaviour
+{
+}
