@@ -428,10 +428,10 @@ public class FingerPainting : MonoBehaviour {
 
     private void FingerGestures_OnFingerUp(int fingerIndex, Vector2 fingerPos, float timeHeldDown)
     {
-        // Tracking is cleared before the final move, so that move fails the finger check and draws
-        // nothing.
-        this.currentTrackedFingerIndex = -1;
+        // The final move draws the last stretch up to where the finger lifts, then tracking is
+        // cleared.
         this.FingerGestures_OnFingerMove(fingerIndex, fingerPos);
+        this.currentTrackedFingerIndex = -1;
     }
 
     private void Update()

@@ -93,7 +93,9 @@ namespace UnityEngine
 				if (o.destroyed) continue;
 				var go = o as GameObject;
 				if (go == null) { DestroyComponent((Component)o); continue; }
-				foreach (GameObject g in go.Subtree().ToList())
+				var subtree = go.Subtree().ToList();
+				foreach (Component c in subtree.SelectMany(g => g.components).ToList()) Disable(c);
+				foreach (GameObject g in subtree)
 				{
 					foreach (Component c in g.components.ToArray()) DestroyComponent(c);
 					g.destroyed = true;
@@ -103,10 +105,16 @@ namespace UnityEngine
 			}
 		}
 
+		static void Disable(Component c)
+		{
+			if (c.awoken && Runs(c)) Call(c, "OnDisable");
+			c.awoken = false;
+		}
+
 		static void DestroyComponent(Component c)
 		{
 			if (c.destroyed) return;
-			if (c.awoken && Runs(c)) Call(c, "OnDisable");
+			Disable(c);
 			c.destroyed = true;
 			if (!(c is Transform)) c.gameObject.components.Remove(c);
 		}
