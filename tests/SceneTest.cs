@@ -117,7 +117,7 @@ public abstract class SceneTest : IDisposable
 	protected UnlockManager Managers(GameObject root, params P[] progression)
 	{
 		var go = Obj("Managers", root);
-		Add<ColouringManager>(go).colouringInfos = new[] { Info(P.Cat, false), Info(P.Ball, true), Info(P.Door, true, "Door2"), Info(P.Headphones, false) };
+		Add<ColouringManager>(go).colouringInfos = new[] { Info(P.Cat, false), Info(P.Playroom, false), Info(P.Ball, true), Info(P.CatBed, false), Info(P.Door, true, "Door2"), Info(P.Headphones, false) };
 		Add<SceneManager>(go);
 		Add<FingerGestures>(go);
 		var unlocks = Add<UnlockManager>(go);
