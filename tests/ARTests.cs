@@ -1,6 +1,7 @@
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static ColouringScene;
 using P = ColouringManager.PictureId;
 
 public class ARTests : SceneTest

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static ColouringScene;
 
 public class GardenTests : SceneTest
 {

@@ -1,6 +1,7 @@
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static ColouringScene;
 using P = ColouringManager.PictureId;
 
 public class MenuTests : ColouringTest
@@ -34,10 +35,10 @@ public class MenuTests : ColouringTest
 	{
 		Load();
 		UITexture top = buttons[0].transform.Find("TopLayerTexture").GetComponent<UITexture>();
-		Assert.Same(manager.GetColouringLineTexture(P.Cat), top.material.GetTexture("_LinesTex"));
+		Assert.Same(manager.GetColouringLineTexture(P.Ball), top.material.GetTexture("_LinesTex"));
 		Assert.Same(buttons[0].paperTexture, top.material.GetTexture("_PaperTex"));
 		Assert.Null(top.material.mainTexture);
-		Assert.Equal("Ball picture", buttons[1].GetComponentInChildren<UILabel>().text);
+		Assert.Equal("Cat picture", buttons[1].GetComponentInChildren<UILabel>().text);
 		Assert.False(buttons[0].transform.Find("Lock").GetComponent<UITexture>().enabled);
 		Assert.True(buttons[1].transform.Find("Lock").GetComponent<UITexture>().enabled);
 
@@ -45,11 +46,11 @@ public class MenuTests : ColouringTest
 		Assert.False(panel.activeSelf);
 		Open(0);
 		Assert.True(panel.activeSelf);
-		Assert.Equal(P.Cat, painting.pictureId);
+		Assert.Equal(P.Ball, painting.pictureId);
 		TapDone();
-		Run();
+		Run(5);
 		Assert.NotNull(top.material.mainTexture);
-		Assert.Same(manager.GetColouredPicture(P.Cat), top.material.mainTexture);
+		Assert.Same(manager.GetColouredPicture(P.Ball), top.material.mainTexture);
 	}
 
 	[Fact]
@@ -77,12 +78,13 @@ public class MenuTests : ColouringTest
 		GameObject arView = Obj("ARView", ui.gameObject, 0, 0, 10);
 		arView.SetActive(false);
 		Add<UIPanel>(arView);
-		Add<MenuConstructor>(arView).pictures = new[] { P.Headphones };
+		Add<MenuConstructor>(arView).pictures = new[] { P.Cat };
 		GameObject arButton = PictureButton(arView, 0, 0);
 		Add<NGUISwitchMenuARButton>(arButton).nextPanel = panel.GetComponent<UIPanel>();
 		Add<PaintingSelectButton>(arButton).fingerPainting = painting;
 		Add<NGUISwitchMenu>(Button("ToAR", menu, 0, -0.6f)).nextPanel = arView.GetComponent<UIPanel>();
-		unlocks.Unlock(P.Headphones);
+		unlocks.Unlock(P.Cat);
+		SceneManager.Instance.currentlySelectedScene = SceneManager.SceneId.Garden;
 
 		TapUI(0, -0.6f);
 		Assert.True(arView.activeSelf);
@@ -93,8 +95,8 @@ public class MenuTests : ColouringTest
 		Assert.True(panel.activeSelf);
 		Assert.False(arView.activeSelf);
 		Assert.Equal(new[] { arView.GetComponent<UIPanel>() }, NGUISwitchMenu.panelHistory);
-		Assert.Equal(SceneManager.SceneId.DressingRoom, SceneManager.Instance.currentlySelectedScene);
-		Assert.Equal(P.Headphones, painting.pictureId);
+		Assert.Equal(SceneManager.SceneId.Playroom, SceneManager.Instance.currentlySelectedScene);
+		Assert.Equal(P.Cat, painting.pictureId);
 
 		TapDone();
 		Assert.True(arView.activeSelf);

@@ -1,6 +1,7 @@
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static ColouringScene;
 using P = ColouringManager.PictureId;
 
 public class PaintingTests : ColouringTest
@@ -25,11 +26,12 @@ public class PaintingTests : ColouringTest
 		AssertColour(Color.white, CanvasAt(0.5f, 0.8f));
 
 		TapDone();
+		Run(5);
 		Assert.False(panel.activeSelf);
-		var saved = new WWW("file://" + ColouringManager.GetPictureFileName(P.Cat)).texture;
+		var saved = new WWW("file://" + ColouringManager.GetPictureFileName(P.Ball)).texture;
 		AssertColour(Color.red, saved.GetPixel((int)(0.7f * saved.width), saved.height / 2));
 		AssertColour(Color.white, saved.GetPixel(saved.width / 2, (int)(0.8f * saved.height)));
-		Assert.Equal(1f, PlayerPrefs.GetFloat("Magic_Cat"));
+		Assert.Equal(1f, PlayerPrefs.GetFloat("Magic_Ball"));
 
 		// The next run loads the saved picture back into the render texture.
 		Engine.Reset();

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static ColouringScene;
 using P = ColouringManager.PictureId;
 
 public class PlayroomTests : SceneTest

@@ -1,6 +1,7 @@
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static ColouringScene;
 using P = ColouringManager.PictureId;
 
 public class RevealTests : ColouringTest
@@ -9,16 +10,18 @@ public class RevealTests : ColouringTest
 	public void WithoutRevealModelDoneSwitchesAtOnceAndFullMagicUnlocksTheNext()
 	{
 		Load();
-		Open(0);
+		unlocks.Unlock(P.Cat);
+		Run();
+		Open(1);
 		TapDone();
 		Assert.True(menu.activeSelf);
 		Assert.False(panel.activeSelf);
-		Assert.False(unlocks.IsUnlocked(P.Ball));
+		Assert.False(unlocks.IsUnlocked(P.Door));
 
-		Open(0);
+		Open(1);
 		TapDone();
 		Assert.True(menu.activeSelf);
-		Assert.True(unlocks.IsUnlocked(P.Ball));
+		Assert.True(unlocks.IsUnlocked(P.Door));
 		Assert.Empty(NGUISwitchMenu.panelHistory);
 	}
 
@@ -26,9 +29,7 @@ public class RevealTests : ColouringTest
 	public void RevealShowsAndTurnsTheModelWithUIInputHeldOffUntilTheChainEnds()
 	{
 		Load();
-		unlocks.Unlock(P.Ball);
-		Run();
-		Open(1);
+		Open(0);
 		GameObject model = painting.spawned3DModel;
 		Assert.False(model.activeSelf);
 
@@ -54,7 +55,6 @@ public class RevealTests : ColouringTest
 	public void DoorTurnsItsBoneAndAFirstFullDoorShowsTheRoomUnlockedDialog()
 	{
 		Load();
-		unlocks.Unlock(P.Ball);
 		unlocks.Unlock(P.Door);
 		Run();
 		Open(2);
