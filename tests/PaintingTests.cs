@@ -71,10 +71,12 @@ public class PaintingTests : ColouringTest
 		Open(0);
 		Press(OnPlane(0.3f, 0.3f));
 		Release(OnPlane(0.3f, 0.3f));
+		MagicWandProgressBar bar = painting.magicWandProgressBar;
+		Assert.Equal(bar.currentValue, bar.bar.localScale.x);
 		painting.Clear();
 		Run();
 		AssertColour(Color.white, CanvasAt(0.3f, 0.3f));
-		Assert.Equal(0f, painting.magicWandProgressBar.currentValue);
+		Assert.Equal(0f, bar.bar.localScale.x);
 
 		Assert.Equal(81, painting.webSafe81Colours.Length);
 		AssertColour(NGUITools.ParseColor("FF0000"), painting.colourSets[0].GetBaseColour());

@@ -99,7 +99,7 @@ public class PlayroomTests : SceneTest
 	GameObject ActionButton(P id, float x)
 	{
 		GameObject b = Button("Action" + id, root, x, -0.6f);
-		Add<TweenScale>(b);
+		Add<TweenScale>(b).enabled = false;
 		Add<PlayroomActionButton>(b).pictureId = id;
 		Add<UITexture>(Obj("Texture", b));
 		return b;

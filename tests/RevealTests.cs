@@ -76,6 +76,6 @@ public class RevealTests : ColouringTest
 		TapDone();
 		Run(5f);
 		Assert.True(menu.activeSelf);
-		Assert.Empty(Clones<Transform>("DoorUnlockedDialog"));
+		Assert.False(dialog);
 	}
 }
