@@ -9,25 +9,29 @@ public class MenuTests : ColouringTest
 	[Fact]
 	public void SavedPicturesAndMagicLevelsAreLoadedOntoTheRevealMaterials()
 	{
-		Load();
-		var red = new Texture2D(2, 2);
-		for (int i = 0; i < 4; i++) red.SetPixel(i % 2, i / 2, Color.red);
-		P updated = P.GameComplete;
-		manager.OnColouredImageUpdated += id => updated = id;
-		manager.UpdateColouredImage(P.Ball, red, 0.5f);
-		Assert.Equal(P.Ball, updated);
-		Assert.True(File.Exists(Path.Combine(dataPath, "Pictures", "Ball.png")));
-
-		Engine.Reset();
+		// A red picture saved by an earlier run, and its magic level.
+		Directory.CreateDirectory(Path.Combine(dataPath, "Pictures"));
+		using (var png = File.Create(Path.Combine(dataPath, "Pictures", "Ball.png")))
+			new StbImageWriteSharp.ImageWriter().WritePng(new byte[] { 255, 0, 0, 255 }, 1, 1, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, png);
+		PlayerPrefs.SetFloat("Magic_Ball", 0.5f);
 		Load();
 		ColouringManager.ColouringInfo ball = manager.GetColouringInfo(P.Ball);
 		Material mesh = ball.revealObjectPrefab.transform.Find("Mesh").renderer.sharedMaterial;
 		Material cameraCube = ball.revealObjectPrefab.transform.Find("CameraCube").renderer.sharedMaterial;
 		Assert.Equal(new[] { mesh }, ball.TargetMaterials);
-		Assert.Equal(Color.red, ((Texture2D)mesh.GetTexture("_ColouringTex")).GetPixel(1, 1));
+		Assert.Equal(Color.red, ((Texture2D)mesh.GetTexture("_ColouringTex")).GetPixel(0, 0));
 		Assert.Null(cameraCube.GetTexture("_ColouringTex"));
 		Assert.Equal(0.5f, ball.MagicLevel);
 		Assert.Equal(0f, manager.GetColouringInfo(P.Cat).MagicLevel);
+
+		P updated = P.GameComplete;
+		manager.OnColouredImageUpdated += id => updated = id;
+		var picture = new Texture2D(2, 2);
+		manager.UpdateColouredImage(P.Cat, picture, 0.7f);
+		Assert.Equal(P.Cat, updated);
+		Assert.True(File.Exists(Path.Combine(dataPath, "Pictures", "Cat.png")));
+		Assert.Equal(0.7f, PlayerPrefs.GetFloat("Magic_Cat"));
+		Assert.Same(picture, manager.GetColouringInfo(P.Cat).revealObjectPrefab.transform.Find("Mesh").renderer.sharedMaterial.GetTexture("_ColouringTex"));
 	}
 
 	[Fact]

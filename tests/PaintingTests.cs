@@ -8,7 +8,7 @@ public class PaintingTests : ColouringTest
 {
 	static void AssertColour(Color expected, Color actual)
 	{
-		Assert.True(Mathf.Abs(expected.r - actual.r) + Mathf.Abs(expected.g - actual.g) + Mathf.Abs(expected.b - actual.b) < 0.02f, "expected " + expected + ", got " + actual);
+		Assert.True(System.Math.Abs(expected.r - actual.r) + System.Math.Abs(expected.g - actual.g) + System.Math.Abs(expected.b - actual.b) < 0.02f, "expected " + expected + ", got " + actual);
 	}
 
 	[Fact]

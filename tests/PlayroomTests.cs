@@ -57,7 +57,7 @@ public class PlayroomTests : SceneTest
 		Run();
 	}
 
-	float DoorAngle() { return Quaternion.Angle(Quaternion.identity, door.transform.Find("Door2").localRotation); }
+	float DoorAngle() { return Degrees(door.transform.Find("Door2").localRotation); }
 
 	[Fact]
 	public void CatWalksToTheTappedFloorAndToUnlockedObjectsWhichBounce()
@@ -141,6 +141,6 @@ public class PlayroomTests : SceneTest
 		Run(0.5f);
 		Assert.False(room.hiddenWall.activeSelf);
 		Assert.True(room.externalDoorFrame.activeSelf);
-		Assert.Equal(50f, Quaternion.Angle(before, roundabout.localRotation), 1);
+		Assert.Equal(50f, Degrees(Quaternion.Inverse(before) * roundabout.localRotation), 1);
 	}
 }

@@ -41,7 +41,7 @@ public class RevealTests : ColouringTest
 		TapUI(-0.8f, -0.8f);
 		Assert.Equal(Color.red, painting.brushColour);
 		Run(2.3f);
-		Assert.Equal(180f, Quaternion.Angle(Quaternion.identity, model.transform.localRotation), 0);
+		Assert.Equal(180f, Degrees(model.transform.localRotation), 0);
 		Assert.True(panel.activeSelf);
 
 		Run(2.5f);
@@ -63,7 +63,7 @@ public class RevealTests : ColouringTest
 		Release(OnPlane(0.5f, 0.5f));
 		TapDone();
 		Run(2.5f);
-		Assert.Equal(70f, Quaternion.Angle(Quaternion.identity, door.localRotation), 0);
+		Assert.Equal(70f, Degrees(door.localRotation), 0);
 
 		Run(2.5f);
 		Assert.True(unlocks.IsUnlocked(P.Headphones));

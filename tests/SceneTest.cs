@@ -70,6 +70,9 @@ public abstract class SceneTest : IDisposable
 		return cam;
 	}
 
+	// The angle a rotation turns through, in degrees.
+	protected static float Degrees(Quaternion q) { return 2 * Mathf.Rad2Deg * (float)Math.Acos(Math.Min(1, Math.Abs(q.w))); }
+
 	protected static Material Mat() { return new Material((Shader)null); }
 
 	protected static Animation Anim(GameObject go, string clip, float length)

@@ -74,7 +74,6 @@ public class UIWidget : MonoBehaviour
 
 public class UISprite : UIWidget
 {
-	public string spriteName;
 }
 
 public class UITexture : UIWidget

@@ -52,7 +52,6 @@ namespace UnityEngine
 		{
 			Time.deltaTime = deltaTime;
 			Time.time += deltaTime;
-			Time.frameCount++;
 			foreach (Component c in Live())
 				if (c is MonoBehaviour && Runs(c) && !c.started)
 				{
@@ -127,7 +126,6 @@ namespace UnityEngine
 			objects.Clear();
 			coroutines.Clear();
 			Time.time = 0;
-			Time.frameCount = 0;
 			Input.Reset();
 			RenderTexture.active = null;
 		}

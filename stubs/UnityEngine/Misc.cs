@@ -10,14 +10,13 @@ using System.Linq;
 namespace UnityEngine
 {
 	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
-	public enum KeyCode { None = 0, Space = 32, LeftControl = 306 }
+	public enum KeyCode { None = 0, LeftControl = 306 }
 	public enum QueueMode { CompleteOthers, PlayNow }
 
 	public static class Time
 	{
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
-		public static int frameCount { get; internal set; }
 	}
 
 	public static class Input
@@ -119,7 +118,6 @@ namespace UnityEngine
 		public static void SetFloat(string key, float value) { Set(key, value.ToString("R", CultureInfo.InvariantCulture)); }
 		public static int GetInt(string key, int defaultValue = 0) { string v; return Values.TryGetValue(key, out v) ? int.Parse(v, CultureInfo.InvariantCulture) : defaultValue; }
 		public static float GetFloat(string key, float defaultValue = 0) { string v; return Values.TryGetValue(key, out v) ? float.Parse(v, CultureInfo.InvariantCulture) : defaultValue; }
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void DeleteAll() { Values.Clear(); Save(); }
 	}
 
@@ -131,7 +129,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
-		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
 	}
 
@@ -180,14 +177,8 @@ namespace UnityEngine
 	public class WWW
 	{
 		byte[] data;
-		public WWW(string url)
-		{
-			try { data = File.ReadAllBytes(new Uri(url).LocalPath); }
-			catch (Exception e) { error = e.Message; }
-		}
+		public WWW(string url) { data = File.ReadAllBytes(new Uri(url).LocalPath); }
 		public bool isDone { get { return true; } }
-		public string error { get; private set; }
-		public byte[] bytes { get { return data; } }
 		public Texture2D texture { get { return data == null ? null : Texture2D.FromPNG(data); } }
 	}
 

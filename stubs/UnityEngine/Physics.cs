@@ -15,7 +15,6 @@ namespace UnityEngine
 		public Vector3 point;
 		public float distance;
 		public Vector2 textureCoord;
-		public Transform transform { get { return collider ? collider.transform : null; } }
 	}
 
 	public abstract class Collider : Component

@@ -80,7 +80,6 @@ namespace UnityEngine
 	{
 		public Texture2D(int width, int height) : base(width, height) { }
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : base(width, height) { }
-		public void SetPixel(int x, int y, Color c) { pixels[y * width + x] = c; }
 		public void Apply() { }
 
 		public void ReadPixels(Rect source, int destX, int destY)
@@ -202,7 +201,6 @@ namespace UnityEngine
 		public void SetTexture(string propertyName, Texture texture) { textures[propertyName] = texture; }
 		public Texture GetTexture(string propertyName) { Texture t; return textures.TryGetValue(propertyName, out t) ? t : null; }
 		public void SetFloat(string propertyName, float value) { floats[propertyName] = value; }
-		public float GetFloat(string propertyName) { float f; return floats.TryGetValue(propertyName, out f) ? f : 0; }
 		public int passCount { get { return 1; } }
 		public bool SetPass(int pass) { return true; }
 	}

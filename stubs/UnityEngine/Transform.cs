@@ -1,13 +1,12 @@
 // Stand-in for the Unity engine: Transform, the hierarchy with local and world position, rotation
 // and scale.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public enum Space { World, Self }
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		Vector3 lp;
 		Quaternion lr = Quaternion.identity;
@@ -68,10 +67,6 @@ namespace UnityEngine
 			p = value;
 			if (p != null) p.children.Add(this);
 		}
-
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
-		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
 		// Finds by name, a/b for deeper children; inactive children are found too.
 		public Transform Find(string path)
