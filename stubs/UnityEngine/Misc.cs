@@ -141,9 +141,9 @@ namespace UnityEngine
 	public class Animation : Behaviour
 	{
 		Dictionary<string, float> clips = new Dictionary<string, float>();
-		List<string> queue = new List<string>();
-		string playing;
-		float time;
+		[NonSerialized] List<string> queue = new List<string>();
+		[NonSerialized] string playing;
+		[NonSerialized] float time;
 
 		/// <summary>Host-only: adds a clip of the given length, as the imported model holds it.</summary>
 		public void AddClip(string name, float length) { clips[name] = length; }

@@ -45,14 +45,15 @@ namespace UnityEngine
 			return map[original];
 		}
 
-		// Engine types copy their whole state; scripts copy what Unity serialises.
+		// Engine types copy their state but for what is marked NonSerialized; scripts copy what Unity
+		// serialises.
 		static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
 		{
-			bool engine = from is Transform || from.GetType().Assembly == typeof(Object).Assembly;
 			for (Type t = from.GetType(); t != typeof(Component); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (!engine && (f.IsNotSerialized || !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
+					bool engine = t.Assembly == typeof(Object).Assembly;
+					if (f.IsNotSerialized || !engine && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
 					object v = f.GetValue(from);
 					if (v is Object && map.ContainsKey((Object)v)) v = map[(Object)v];
 					else if (v is Object[])

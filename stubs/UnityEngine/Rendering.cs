@@ -209,7 +209,7 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		Material[] materials = new Material[0];
-		bool ownCopy;
+		[NonSerialized] bool ownCopy;
 
 		public Material[] sharedMaterials { get { return materials; } set { materials = value; ownCopy = false; } }
 		public Material sharedMaterial
@@ -269,7 +269,7 @@ namespace UnityEngine
 
 	public class MeshFilter : Component
 	{
-		Mesh own;
+		[NonSerialized] Mesh own;
 		public Mesh sharedMesh;
 		// The filter's own copy on first use, as in Unity.
 		public Mesh mesh
