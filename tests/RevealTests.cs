@@ -78,4 +78,41 @@ public class RevealTests : ColouringTest
 		Assert.True(menu.activeSelf);
 		Assert.False(dialog);
 	}
+
+	[Fact]
+	public void CatAndPlayroomModelsFollowTheirOwnRevealChains()
+	{
+		Load();
+		unlocks.Unlock(P.Door);
+		ColouringManager.ColouringInfo cat = manager.GetColouringInfo(P.Ball), room = manager.GetColouringInfo(P.Door);
+		Obj("Cat01HighPolySideProject2UVs", cat.revealObjectPrefab);
+		cat.revealRotationBone = "Cat01HighPolySideProject2UVs";
+		Animation clips = Anim(cat.revealObjectPrefab, "Frame801", 0.5f);
+		clips.AddClip("ChasingTail", 0.5f);
+		clips.AddClip("WalkNormal", 5);
+		Obj("ight_wall_section", Obj("polySurface169", Obj("Playroom_Export", room.revealObjectPrefab)));
+		room.revealRotationBone = "Playroom_Export";
+
+		Open(0);
+		TapDone();
+		Animation anim = painting.spawned3DModel.animation;
+		Assert.True(anim.IsPlaying("ChasingTail"));
+		Run(1.3f);
+		Assert.True(anim.IsPlaying("WalkNormal"));
+		Run(5);
+		Assert.True(menu.activeSelf);
+
+		Open(2);
+		Transform pivot = painting.spawned3DModel.transform.Find("Playroom_Export");
+		TapDone();
+		Assert.Equal(0.04f, pivot.Find("polySurface169/ight_wall_section").localPosition.x);
+		Run(2);
+		Assert.InRange(pivot.localScale.x, 2f, 2.1f);
+		Assert.InRange(pivot.localPosition.y, -5f, -4.5f);
+		Run(2);
+		Assert.InRange(pivot.localScale.x, 1f, 1.1f);
+		Assert.True(panel.activeSelf);
+		Run(0.7f);
+		Assert.True(menu.activeSelf);
+	}
 }
