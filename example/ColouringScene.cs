@@ -21,6 +21,14 @@ public class ColouringScene
 		return go;
 	}
 
+	// A scene root or an asset folder: built inactive, so nothing in it wakes until it is switched on.
+	public static GameObject Root(string name = "Scene")
+	{
+		GameObject root = Obj(name);
+		root.SetActive(false);
+		return root;
+	}
+
 	public static GameObject Button(string name, GameObject parent, float x, float y)
 	{
 		GameObject go = Obj(name, parent, x, y, 0, 0.2f);
@@ -28,12 +36,36 @@ public class ColouringScene
 		return go;
 	}
 
+	public static Material Mat() { return new Material((Shader)null); }
+
 	public static MeshRenderer Renderer(GameObject go)
 	{
 		var r = go.AddComponent<MeshRenderer>();
-		r.sharedMaterial = new Material((Shader)null);
+		r.sharedMaterial = Mat();
 		return r;
 	}
+
+	// The UI camera: on a 200x200 screen it shows world -1..1.
+	public static UICamera UICamera(GameObject root)
+	{
+		GameObject ui = Obj("UI", root, 0, 0, -10);
+		Camera cam = ui.AddComponent<Camera>();
+		cam.orthographic = true;
+		cam.orthographicSize = 1;
+		return ui.AddComponent<UICamera>();
+	}
+
+	public static Vector3 UI(float x, float y) { return new Vector3(100 + 100 * x, 100 + 100 * y); }
+
+	// The player's part: frames of 0.1 s, and the pointer pressed or released at a screen point.
+	public static void Run(float seconds = 0.1f, float dt = 0.1f)
+	{
+		for (float t = 0; t < seconds - 1e-4f; t += dt) Engine.Frame(dt);
+	}
+
+	public static void Press(Vector3 screen) { Input.mousePosition = screen; Input.SetMouseButton(0, true); Run(); }
+	public static void Release(Vector3 screen) { Input.mousePosition = screen; Input.SetMouseButton(0, false); Run(); }
+	public static void Tap(Vector3 screen) { Press(screen); Release(screen); }
 
 	// A reveal model as the artists export it: a mesh and the camera cube with its uvCamera. The line
 	// art is a blank placeholder.
@@ -62,10 +94,8 @@ public class ColouringScene
 	public static ColouringScene Load()
 	{
 		var s = new ColouringScene();
-		s.assets = Obj("Assets");
-		s.assets.SetActive(false);
-		s.root = Obj("Scene");
-		s.root.SetActive(false);
+		s.assets = Root("Assets");
+		s.root = Root();
 		GameObject managers = Obj("Managers", s.root);
 		managers.AddComponent<ColouringManager>().colouringInfos = new[] { Info(s.assets, P.Ball, true), Info(s.assets, P.Cat, false), Info(s.assets, P.Door, true, "Door2") };
 		s.unlocks = managers.AddComponent<UnlockManager>();
@@ -73,11 +103,8 @@ public class ColouringScene
 		managers.AddComponent<SceneManager>();
 		managers.AddComponent<FingerGestures>();
 
-		GameObject uiRoot = Obj("UI", s.root, 0, 0, -10);
-		Camera uiCamera = uiRoot.AddComponent<Camera>();
-		uiCamera.orthographic = true;
-		uiCamera.orthographicSize = 1;
-		s.ui = uiRoot.AddComponent<UICamera>();
+		s.ui = UICamera(s.root);
+		GameObject uiRoot = s.ui.gameObject;
 		s.menu = Obj("Menu", uiRoot, 0, 0, 10);
 		s.menu.AddComponent<UIPanel>();
 		s.menu.AddComponent<MenuConstructor>().pictures = new[] { P.Ball, P.Cat, P.Door };
@@ -107,8 +134,8 @@ public class ColouringScene
 		}
 		fp.magicWandProgressBar = Obj("MagicBar", s.panel, 0, 0.8f).AddComponent<MagicWandProgressBar>();
 		fp.magicWandProgressBar.bar = Obj("Fill", fp.magicWandProgressBar.gameObject).transform;
-		fp.uiCamera = uiCamera;
-		fp.brushMaterial = new Material((Shader)null);
+		fp.uiCamera = s.ui.camera;
+		fp.brushMaterial = Mat();
 		fp.magicPerTap = 0.5f;
 		fp.brushSize = 0.02f;
 		fp.magnifierCheckbox = Obj("Magnifier", s.panel, 0.8f, 0.8f).AddComponent<UICheckbox>();
@@ -124,7 +151,7 @@ public class ColouringScene
 		done.roomUnlockedDialogPrefabs = new[] { Obj("DoorUnlockedDialog", s.assets) };
 		s.panel.SetActive(false);
 		s.root.SetActive(true);
-		for (int i = 0; i < 3; i++) Engine.Frame(0.1f);
+		Run(0.3f);
 		return s;
 	}
 }

@@ -4,46 +4,28 @@
 using System;
 using UnityEngine;
 using P = ColouringManager.PictureId;
+using static ColouringScene;
 
 public static class Program
 {
-	static void Frames(float seconds)
-	{
-		for (float t = 0; t < seconds - 1e-4f; t += 0.1f) Engine.Frame(0.1f);
-	}
-
-	// The screen is 200x200 and the UI camera shows world -1..1 across it.
-	static void Pointer(float x, float y, bool down)
-	{
-		Input.mousePosition = new Vector3(100 + 100 * x, 100 + 100 * y);
-		Input.SetMouseButton(0, down);
-		Frames(0.1f);
-	}
-
-	static void Tap(float x, float y)
-	{
-		Pointer(x, y, true);
-		Pointer(x, y, false);
-	}
-
 	public static void Main()
 	{
 		Screen.width = Screen.height = 200;
 		ColouringScene scene = ColouringScene.Load();
 		P picture = scene.buttons[0].pictureId;
 
-		Tap(-0.6f, 0.6f);
+		Tap(UI(-0.6f, 0.6f));
 		RenderTexture canvas = scene.painting.camera.targetTexture;
 		Color before = canvas.GetPixel(canvas.width / 2, canvas.height / 2);
 		Console.WriteLine("> Opened " + picture + (before.b > 0.9f && before.r < 0.1f ? ", with the stroke painted last time" : ", on white paper"));
 
-		Tap(-0.8f, -0.8f);
-		Pointer(-0.3f, 0, true);
-		Pointer(0, 0, true);
-		Pointer(0.3f, 0, false);
-		Tap(0.8f, -0.8f);
+		Tap(UI(-0.8f, -0.8f));
+		Press(UI(-0.3f, 0));
+		Press(UI(0, 0));
+		Release(UI(0.3f, 0));
+		Tap(UI(0.8f, -0.8f));
 		Console.WriteLine("> Done: the reveal is " + (scene.painting.spawned3DModel && scene.painting.spawned3DModel.activeSelf ? "playing" : "not playing"));
-		Frames(5);
+		Run(5);
 
 		Console.WriteLine("> Back at the menu: " + scene.menu.activeSelf);
 		Console.WriteLine("> Painted " + picture + ", saved to " + ColouringManager.GetPictureFileName(picture));

@@ -22,42 +22,15 @@ public abstract class SceneTest : IDisposable
 		Screen.width = Screen.height = 200;
 		NGUISwitchMenu.panelHistory.Clear();
 		ArucoCamera.useOrthographicVideoPlane = false;
-		assets = Obj("Assets");
-		assets.SetActive(false);
+		assets = Root("Assets");
 	}
 
 	public void Dispose() { Engine.Reset(); }
 
-	protected static GameObject Root()
-	{
-		var root = Obj("Scene");
-		root.SetActive(false);
-		return root;
-	}
-
 	protected static T Add<T>(GameObject go) where T : Component { return go.AddComponent<T>(); }
 
-	protected static void Run(float seconds = 0.1f, float dt = 0.1f)
-	{
-		for (float t = 0; t < seconds - 1e-4f; t += dt) Engine.Frame(dt);
-	}
-
-	protected static void Press(Vector3 screen) { Input.mousePosition = screen; Input.SetMouseButton(0, true); Run(); }
-	protected static void Release(Vector3 screen) { Input.mousePosition = screen; Input.SetMouseButton(0, false); Run(); }
-	protected static void Tap(Vector3 screen) { Press(screen); Release(screen); }
-	// The UI camera shows world -1..1 across the 200x200 screen.
-	protected static Vector3 UI(float x, float y) { return new Vector3(100 + 100 * x, 100 + 100 * y); }
 	protected static void TapUI(float x, float y) { Tap(UI(x, y)); }
 	protected static void TapWorld(Vector3 world) { Tap(Camera.main.WorldToScreenPoint(world)); }
-
-	protected static UICamera UICamera(GameObject root)
-	{
-		var ui = Obj("UI", root, 0, 0, -10);
-		var cam = Add<Camera>(ui);
-		cam.orthographic = true;
-		cam.orthographicSize = 1;
-		return Add<UICamera>(ui);
-	}
 
 	// A top-down main camera: screen x is world x, screen y is world z.
 	protected static Camera MainCamera(GameObject root)
@@ -72,8 +45,6 @@ public abstract class SceneTest : IDisposable
 
 	// The angle a rotation turns through, in degrees.
 	protected static float Degrees(Quaternion q) { return 2 * Mathf.Rad2Deg * (float)Math.Acos(Math.Min(1, Math.Abs(q.w))); }
-
-	protected static Material Mat() { return new Material((Shader)null); }
 
 	protected static Animation Anim(GameObject go, string clip, float length)
 	{

@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: Object, GameObject, Component, Behaviour and MonoBehaviour, with
 // Unity's "destroyed equals null", activation and the Awake/OnEnable/OnDisable messages.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -171,10 +170,16 @@ namespace UnityEngine
 			foreach (Component c in components.ToArray())
 			{
 				if (c.destroyed) continue;
-				if (nowActive && !c.awoken) { c.awoken = true; Engine.Call(c, "Awake"); }
-				var b = c as Behaviour;
-				if (b != null && b.enabled && c.awoken) Engine.Call(c, nowActive ? "OnEnable" : "OnDisable");
+				if (nowActive) Enable(c);
+				else if (c.awoken && c is Behaviour && ((Behaviour)c).enabled) Engine.Call(c, "OnDisable");
 			}
+		}
+
+		// Awake once, then OnEnable if it is an enabled behaviour.
+		static void Enable(Component c)
+		{
+			if (!c.awoken) { c.awoken = true; Engine.Call(c, "Awake"); }
+			if (c is Behaviour && ((Behaviour)c).enabled) Engine.Call(c, "OnEnable");
 		}
 
 		internal GameObject CloneHierarchy(Dictionary<Object, Object> map)
@@ -203,12 +208,7 @@ namespace UnityEngine
 			var c = (Component)Activator.CreateInstance(type, true);
 			c.go = this;
 			components.Add(c);
-			if (activeInHierarchy)
-			{
-				c.awoken = true;
-				Engine.Call(c, "Awake");
-				if (c is Behaviour && ((Behaviour)c).enabled) Engine.Call(c, "OnEnable");
-			}
+			if (activeInHierarchy) Enable(c);
 			return c;
 		}
 

@@ -64,8 +64,8 @@ namespace UnityEngine
 		public TextureWrapMode wrapMode;
 		public FilterMode filterMode = FilterMode.Bilinear;
 		internal Texture(int width, int height) { w = width; h = height; pixels = new Color[width * height]; }
-		public virtual int width { get { return w; } }
-		public virtual int height { get { return h; } }
+		public int width { get { return w; } }
+		public int height { get { return h; } }
 		public int GetNativeTextureID() { return instanceId; }
 		// Row 0 is the bottom row, as in Unity.
 		public Color GetPixel(int x, int y) { return pixels[Math.Min(Math.Max(y, 0), h - 1) * w + Math.Min(Math.Max(x, 0), w - 1)]; }
