@@ -34,8 +34,11 @@ public class PlayroomActionButton : MonoBehaviour {
 		// Compares enum order, so PictureId declaration order must match the unlock progression.
 		bool open = TypedSingleton<UnlockManager>.Instance.GetLastOpenUnlockInProgression() >= pictureId;
 		
-		// Once inactive, Unity no longer calls this Update.
-		NGUITools.SetActive(gameObject, open);
+		// The children and collider are switched, not this object, since an inactive object gets no
+		// Update to show it again.
+		collider.enabled = open;
+		foreach (Transform child in transform)
+			NGUITools.SetActive(child.gameObject, open);
 	}
 	
 	void OnClick(){

@@ -32,8 +32,11 @@ public class YarnOnClick : MonoBehaviour {
 		}
 
 		// Compares enum values numerically, so the object stays visible once progress has reached
-		// or passed Playroom.
+		// or passed Playroom. The children and collider are switched, not this object, so that
+		// Update keeps running to show them again.
 		bool visible = UnlockManager.Instance.GetLastOpenUnlockInProgression() >= unlockId;
-		NGUITools.SetActive(gameObject, visible);
+		collider.enabled = visible;
+		foreach(Transform child in transform)
+			NGUITools.SetActive(child.gameObject, visible);
     }
 }

@@ -120,11 +120,12 @@ public class PlayroomTests : SceneTest
 		Transform roundabout = Add<RoundaboutRotate>(Obj("Roundabout", root)).transform;
 		Start();
 		Run();
-		Assert.True(ballButton.activeSelf);
+		Assert.True(ballButton.collider.enabled);
 		Assert.False(ballButton.GetComponent<TweenScale>().enabled);
 		Assert.True(bedButton.GetComponent<TweenScale>().enabled);
-		Assert.False(doorButton.activeSelf);
-		Assert.True(yarn.activeSelf);
+		Assert.False(doorButton.collider.enabled);
+		Assert.False(doorButton.transform.Find("Texture").gameObject.activeSelf);
+		Assert.True(yarn.collider.enabled);
 		Assert.False(yarn.GetComponent<TweenScale>().enabled);
 		Assert.True(room.hiddenWall.activeSelf);
 		Assert.False(room.externalDoor.activeSelf);
@@ -142,5 +143,27 @@ public class PlayroomTests : SceneTest
 		Assert.False(room.hiddenWall.activeSelf);
 		Assert.True(room.externalDoorFrame.activeSelf);
 		Assert.Equal(50f, Degrees(Quaternion.Inverse(before) * roundabout.localRotation), 1);
+	}
+
+	[Fact]
+	public void YarnAndActionButtonsHiddenBelowTheirUnlockShowOnceProgressReachesThem()
+	{
+		Load();
+		ActionButton(P.Ball, -0.6f);
+		GameObject yarn = Button("Yarn", root, 0.6f, -0.6f);
+		Add<TweenScale>(yarn);
+		Add<YarnOnClick>(yarn);
+		Start();
+		TapUI(0.6f, -0.6f);
+		TapUI(-0.6f, -0.6f);
+		Assert.False(cat.animation.isPlaying);
+
+		unlocks.UnlockNextItemAfterThisOne(P.Cat);
+		unlocks.UnlockNextItemAfterThisOne(P.Playroom);
+		Run();
+		TapUI(0.6f, -0.6f);
+		Assert.True(cat.animation.IsPlaying("PullRope"));
+		TapUI(-0.6f, -0.6f);
+		Assert.True(cat.animation.IsPlaying("PlayWithBall"));
 	}
 }

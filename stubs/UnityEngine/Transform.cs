@@ -1,12 +1,13 @@
 // Stand-in for the Unity engine: Transform, the hierarchy with local and world position, rotation
 // and scale.
+using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public enum Space { World, Self }
 
-	public class Transform : Component
+	public class Transform : Component, IEnumerable
 	{
 		Vector3 lp;
 		Quaternion lr = Quaternion.identity;
@@ -80,6 +81,9 @@ namespace UnityEngine
 			return t;
 		}
 		public Transform FindChild(string path) { return Find(path); }
+
+		// foreach over a transform visits its direct children.
+		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
 		public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
 		{
