@@ -39,6 +39,6 @@ public class ButterflyController : MonoBehaviour {
 	
 	void OnDrawGizmos() {
 		SphereCollider col = collider as SphereCollider;
-		Gizmos.DrawWireSphere(col.center, col.radius);
+		Gizmos.DrawWireSphere(transform.TransformPoint(col.center), col.radius);
 	}
 }

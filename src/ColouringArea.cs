@@ -22,6 +22,7 @@ public class ColouringArea : MonoBehaviour
 
 	public bool initialized = false;
 	ColouringManager colouringManager;
+	Texture2D saveableTexture;
 	
 	[DllImport ("CVUnproject")]
 	private static extern int ArucoWrapper_CopyColouringAreaTexture(ref MarshalledAruco.ColouringAreaInfo colouringAreaInfo, int tpageID, int width, int height, bool enhanceColour, float enhanceColourScale);
@@ -78,10 +79,14 @@ public class ColouringArea : MonoBehaviour
 			Debug.Log ("Delayed texture save of: " + pictureId.ToString());
 			RenderTexture tmpRender = RenderTexture.GetTemporary(texturePageSize, texturePageSize);
 			Graphics.Blit(capturedTexturePage, tmpRender);
-			// ReadPixels reads from RenderTexture.active, so it must be set first.
+			// ReadPixels reads from RenderTexture.active, so it must be set first, and put back after.
+			RenderTexture previousActive = RenderTexture.active;
 			RenderTexture.active = tmpRender;
-			Texture2D saveableTexture = new Texture2D(tmpRender.width, tmpRender.height);
+			// One texture per area, reused by every save, so saves don't pile up textures.
+			if(saveableTexture == null)
+				saveableTexture = new Texture2D(tmpRender.width, tmpRender.height);
 			saveableTexture.ReadPixels(new Rect(0, 0, tmpRender.width, tmpRender.height), 0, 0);
+			RenderTexture.active = previousActive;
 			saveableTexture.Apply();
 			colouringManager.UpdateColouredImage(pictureId, saveableTexture, 1.0f, true);
 			RenderTexture.ReleaseTemporary(tmpRender);

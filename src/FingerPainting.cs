@@ -583,10 +583,13 @@ public class FingerPainting : MonoBehaviour {
         UnityEngine.Debug.Log("Drawing Complete");
 
         RenderTexture rt = camera.targetTexture;
-        // ReadPixels reads from the active render texture, so it has to be set first.
+        // ReadPixels reads from the active render texture, so it has to be set first, and put back
+        // after.
+        RenderTexture previousActive = RenderTexture.active;
         RenderTexture.active = rt;
         Texture2D tex = new Texture2D(rt.width, rt.height);
         tex.ReadPixels(new Rect(0, 0, rt.width, rt.height), 0, 0);
+        RenderTexture.active = previousActive;
         tex.Apply();
         tex.name = "OnDrawingComplete_" + this.pictureId.ToString();
         ColouringManager manager = TypedSingleton<ColouringManager>.Instance;
