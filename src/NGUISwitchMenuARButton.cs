@@ -20,8 +20,7 @@ public class NGUISwitchMenuARButton : NGUISwitchMenu
             Debug.Log(item.name);
         }
         int newMenuTopIndex = NGUISwitchMenu.panelHistory.Count - 1;
-        // Needs at least one panel in history, or indexing throws.
-        UIPanel newPanel = NGUISwitchMenu.panelHistory[newMenuTopIndex];
+        // Needs at least one panel in history, or RemoveAt throws.
         NGUISwitchMenu.panelHistory.RemoveAt(newMenuTopIndex);
 
         ColouringManager.PictureId pictureId = this.GetComponent<PaintingSelectButton>().pictureId;

@@ -21,14 +21,14 @@ public class NGUISwitchMenuGameplayButton : NGUISwitchMenu
     /// </summary>
     public override void ExecuteSwitchMenu()
     {
-        bool izCompleted = this.fingerPainting.magicWandProgressBar.currentValue >= 1f;
-        if(!izCompleted)
+        bool isCompleted = this.fingerPainting.magicWandProgressBar.currentValue >= 1f;
+        if(!isCompleted)
         {
             base.ExecuteSwitchMenu();
             return;
         }
 
-        bool areAllPicturesUnlocked = TypedSingleton<UnlockManager>.Instance.UnlockNextItemAfterThisOne(fingerPainting.pictureId);
+        bool nextItemNewlyUnlocked = TypedSingleton<UnlockManager>.Instance.UnlockNextItemAfterThisOne(fingerPainting.pictureId);
         // 9999 marks a picture with no unlock dialog; Door, Goggles and LabFlower map to dialogs 0
         // to 2.
         int index = 9999;
@@ -52,8 +52,8 @@ public class NGUISwitchMenuGameplayButton : NGUISwitchMenu
         bool isRoomLockedPicture = !(index == 9999);
         if (prefab) 
         {
-            // A dialog shows only when the unlock call reports all pictures unlocked.
-            isRoomLockedPicture &= areAllPicturesUnlocked;
+            // A dialog shows only when this call newly unlocked the next item.
+            isRoomLockedPicture &= nextItemNewlyUnlocked;
         }
         if (isRoomLockedPicture && prefab)
         {
@@ -72,7 +72,6 @@ public class NGUISwitchMenuGameplayButton : NGUISwitchMenu
                 // Drops the top history entry before the switch, so a back from the next panel
                 // skips it.
                 int newMenuTopIndex = NGUISwitchMenu.panelHistory.Count - 1;
-                UIPanel newPanel = NGUISwitchMenu.panelHistory[newMenuTopIndex];
                 NGUISwitchMenu.panelHistory.RemoveAt(newMenuTopIndex);
             }
             base.ExecuteSwitchMenu();
