@@ -464,7 +464,6 @@ public class FingerPainting : MonoBehaviour {
             return;
         }
 
-        Camera RevealCamera = this.spawnedCamera.camera; 
         // Looked up by the name given in Spawn3DModel.
         Camera RevealEffectCamera = this.spawnedCamera.transform.Find("RevealEffectCamera").camera; 
 
@@ -475,7 +474,7 @@ public class FingerPainting : MonoBehaviour {
         // screenPos is a fraction of the effect camera's pixel size, e.g. (0.5, 0.5) on a 1024x768
         // view gives pixel (512, 384).
         Vector2 spawnPos = new Vector2(RevealEffectCamera.pixelWidth * screenPos.x, RevealEffectCamera.pixelHeight * screenPos.y);
-        Ray ray = RevealEffectCamera.camera.ScreenPointToRay(spawnPos);
+        Ray ray = RevealEffectCamera.ScreenPointToRay(spawnPos);
         Vector3 targetSpawnLoc = ray.origin + (spawnEffectDistanceFromCamera * ray.direction);
 
         if (revealEffectPrefab != null) {

@@ -49,22 +49,19 @@ public class PlantFlowersScript : MonoBehaviour {
 	
 		if(!Camera.main) return;
 		
-		Camera camera = Camera.main;
-		
-		// The ray follows the pointer, not the screen centre.
-		Ray centerRay = Camera.main.ScreenPointToRay(Input.mousePosition);
+		Ray pointerRay = Camera.main.ScreenPointToRay(Input.mousePosition);
 		
 		RaycastHit plantPosHit;
 		// Only this object's collider is tested, so other colliders never block the ground
 		// position.
-		if(collider.Raycast(centerRay, out plantPosHit, float.PositiveInfinity)) {
+		if(collider.Raycast(pointerRay, out plantPosHit, float.PositiveInfinity)) {
 			// Lifted 0.01 above the surface so the highlight is not hidden by it.
 			highlightObject.transform.position = plantPosHit.point + Vector3.up * 0.01f;
 
 			RaycastHit butterflyHit;
 			// Hits the nearest collider of any kind. Red shows over a butterfly and blue
 			// otherwise; a miss leaves the highlight unchanged.
-			bool butterflyDetected = Physics.Raycast(centerRay, out butterflyHit, float.PositiveInfinity);
+			bool butterflyDetected = Physics.Raycast(pointerRay, out butterflyHit, float.PositiveInfinity);
 			if(butterflyDetected) {
 				ButterflyController bc = butterflyHit.collider.GetComponent<ButterflyController>();
 				
