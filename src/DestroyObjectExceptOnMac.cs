@@ -3,10 +3,6 @@ using UnityEngine;
 
 public class DestroyObjectExceptOnMac : MonoBehaviour
 {
-    public DestroyObjectExceptOnMac()
-    {
-    }
-
     private void Start()
     {
         // Only the macOS standalone player keeps this object; the Mac editor destroys it too.

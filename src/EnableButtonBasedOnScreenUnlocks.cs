@@ -15,10 +15,6 @@ public class EnableButtonBasedOnScreenUnlocks : MonoBehaviour
     private UISprite lockIcon;
     public EnableOn enableOn;
 
-    public EnableButtonBasedOnScreenUnlocks()
-    {
-    }
-
     private void Start()
     {
         // On Android the all-unlocked button is removed rather than shown locked.
@@ -68,7 +64,7 @@ public class EnableButtonBasedOnScreenUnlocks : MonoBehaviour
         base.collider.enabled = enable;
         colouredIcon.enabled = enable;
         // lockIcon is only looked up for AllItemsUnlocked, so it stays null for TwoItemsUnlocked.
-        if ((bool)lockIcon)
+        if (lockIcon)
         {
             lockIcon.enabled = !enable;
         }

@@ -10,10 +10,6 @@ public class ScaleSpawnObject : MonoBehaviour
 
     public float initalScale = 0.1f;
 
-    public ScaleSpawnObject()
-    {
-    }
-
     private void Start()
     {
         meshScaleNode = base.transform.FindChild("ScaleMesh");

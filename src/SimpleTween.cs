@@ -4,10 +4,6 @@ public class SimpleTween : BaseDemoGUI
 {
     public Transform cube;
 
-    public SimpleTween()
-    {
-    }
-
     private void Start()
     {
         // Iterations of -1 repeat forever, ping-ponging between start and target.

@@ -4,10 +4,6 @@ public class TweenChainGUI : BaseDemoGUI
 {
     public Transform[] cubes;
 
-    public TweenChainGUI()
-    {
-    }
-
     private void Start()
     {
         // Position is relative, so each cube rises by (2, 8, 0) from where it starts.

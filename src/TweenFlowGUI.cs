@@ -4,10 +4,6 @@ public class TweenFlowGUI : BaseDemoGUI
 {
     public Transform[] cubes;
 
-    public TweenFlowGUI()
-    {
-    }
-
     private void Start()
     {
         TweenConfig config = (new TweenConfig()).setEaseType(EaseType.QuadIn).materialColor(Color.magenta, MaterialColorType.Color, false).eulerAngles(new Vector3(0f, 360f, 0f), false).position(new Vector3(2f, 8f, 0f), true).setIterations(2, LoopType.PingPong);
